@@ -96,7 +96,7 @@ namespace Torrimex.Navsuite.Common
             PhantomLoran.PhantomLoranInterface PLoran = new PhantomLoran.PhantomLoranInterface();
             // The incoming lat and lon are passed as the starting estimate, so callers should seed
             // them with a nearby position.
-            PhantomLoran.LatLon latlon = PLoran.TD_To_LatLon_Best(gri, tdA, tdB, new PhantomLoran.LatLon(lat, lon, false));
+            PhantomLoran.LatLon latlon = PLoran.TD_To_LatLon_Best(gri, tdA, tdB, new PhantomLoran.LatLon(lat, -lon, false));
             // When no fix is found, lat and lon keep their input values.
             if (latlon != null)
             {
